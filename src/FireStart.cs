@@ -22,7 +22,7 @@ public class FireStart : MonoBehaviour {
 
 	void Update ()
 	{
-		if (GameManager.Instance.Fire) {
+		if (GameManager.Instance.Fire && HP > 0) {
 			// Drains one point per frame, not per second: 500 points last about 8.3 seconds at 60
 			// fps.
 			HP--;

@@ -43,9 +43,9 @@ public class PrisionPick : MonoBehaviour {
 				// 5.
 				gameObject.transform.position = col.transform.position;
 				gameObject.transform.rotation = col.transform.rotation;
-				InvokeRepeating ("Reset", 10, 0);
+				Invoke ("Reset", 10);
 			} else {
-				InvokeRepeating ("Reset", 5, 0);
+				Invoke ("Reset", 5);
 			}
 		
 		}
@@ -63,7 +63,7 @@ public class PrisionPick : MonoBehaviour {
 		   gameObject.GetComponent<Rigidbody> ().isKinematic = true;
 			ViweCamera.SetActive (true);
 			OilAnimation.SetActive (true);
-			InvokeRepeating ("LevelComplete", 10, 0);
+			Invoke ("LevelComplete", 10);
 		}
 
 	}

@@ -33,26 +33,29 @@ public class RTBManager
             case RequestState.Completed:
             case RequestState.Failed:
                 // Every ad type other than InterstitialAd uses the rewarded-video events.
-                if (requestedAdType == RequestedAdType.InterstitialAd)
+                // They are hooked once, on the placement's first fetch of that type, before it starts.
+                if (rtbScene.GetSceneState(requestedAdType) == RequestState.Idle)
                 {
-                    rtbScene.getRTBAdNetwork(sceneIndex, sceneID, requestedAdType, isFirstCall, userConsent);
-                    rtbScene.onGetRTBInterstitialSuccess += (RequestedAdType adtype, int index, CAScene NewScene, bool isFirstCallFromAPI) =>
+                    if (requestedAdType == RequestedAdType.InterstitialAd)
                     {
-                        CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
-                        ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adtype, index, NewScene, isFirstCallFromAPI);
-                    };                // Delegate hook
-                    rtbScene.onGetRTBInterstitialFail += ConsoliAds.Instance.UpdateSceneFaildForRTB;
-                }
-                else
-                {
-                    rtbScene.getRTBAdNetwork(sceneIndex, sceneID, requestedAdType, isFirstCall, userConsent);
-                    rtbScene.onGetRTBRewardedVideoSuccess += (RequestedAdType adtype, int index, CAScene NewScene, bool isFirstCallFromAPI) =>
+                        rtbScene.onGetRTBInterstitialSuccess += (RequestedAdType adtype, int index, CAScene NewScene, bool isFirstCallFromAPI) =>
+                        {
+                            CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
+                            ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adtype, index, NewScene, isFirstCallFromAPI);
+                        };                // Delegate hook
+                        rtbScene.onGetRTBInterstitialFail += ConsoliAds.Instance.UpdateSceneFaildForRTB;
+                    }
+                    else
                     {
-                        CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
-                        ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adtype, index, NewScene, isFirstCallFromAPI);
-                    };                // Delegate hook
-                    rtbScene.onGetRTBRewardedVideoFail += ConsoliAds.Instance.UpdateSceneFaildForRTB;
+                        rtbScene.onGetRTBRewardedVideoSuccess += (RequestedAdType adtype, int index, CAScene NewScene, bool isFirstCallFromAPI) =>
+                        {
+                            CALogManager.Instance.Log("RTBNetworkResponseInterface OnFetchCompletedWithNewScene");
+                            ConsoliAds.Instance.replaceAndLoadRTBAdNetworkInSceneList(adtype, index, NewScene, isFirstCallFromAPI);
+                        };                // Delegate hook
+                        rtbScene.onGetRTBRewardedVideoFail += ConsoliAds.Instance.UpdateSceneFaildForRTB;
+                    }
                 }
+                rtbScene.getRTBAdNetwork(sceneIndex, sceneID, requestedAdType, isFirstCall, userConsent);
                 break;
         }
     }

@@ -43,7 +43,7 @@ public class ConsoliAds : MonoBehaviour {
 	public static ConsoliAds Instance;
 
 	public Dictionary<int, CAScene> scenes = new ();
-	public HashSet<int> failed = new ();
+	public List<int> failed = new ();
 
 	void Awake () { Instance = this; }
 

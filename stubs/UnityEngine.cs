@@ -109,18 +109,12 @@ namespace UnityEngine {
 			}
 		}
 
-		// A repeat rate of 0 calls the method once.
-		public void InvokeRepeating (string methodName, float time, float repeatRate) { StartCoroutine (Repeat (methodName, time, repeatRate)); }
+		public void Invoke (string methodName, float time) { StartCoroutine (Delay (methodName, time)); }
 
-		IEnumerator Repeat (string methodName, float time, float repeatRate)
+		IEnumerator Delay (string methodName, float time)
 		{
 			yield return new WaitForSeconds (time);
-			while (true) {
-				Engine.Call (this, methodName);
-				if (repeatRate <= 0)
-					yield break;
-				yield return new WaitForSeconds (repeatRate);
-			}
+			Engine.Call (this, methodName);
 		}
 	}
 

@@ -56,6 +56,8 @@ public class JobTests {
 		Assert.Equal (440, Get<Slider> ("FireEnergy").value);
 		level.Run ("enter FireStart");
 		ShowsAfter (level, 7.33f, "LevelFailed");
+		level.Run ("wait 1");
+		Assert.Equal (0, Get<Slider> ("FireEnergy").value);
 	}
 
 	[Fact]
@@ -200,7 +202,8 @@ public class JobTests {
 		Assert.Equal (scene, ads.scenes [1]);
 		RTBScene.served = null;
 		level.Run ("ad 1 rewarded");
+		level.Run ("ad 0 interstitial");
 		level.Run ("wait 0.02");
-		Assert.Contains (1, ads.failed);
+		Assert.Equal (new [] { 0, 1, 0 }, ads.failed);
 	}
 }
