@@ -102,7 +102,7 @@ public class PoliceControll : MonoBehaviour
     IEnumerator gunFlash()
     {
         yield return new WaitForSeconds(0.1f);
-        Instantiate(muzzleFlash, muzzlePosition.position, Quaternion.Euler(0, 0, 0));
+        Instantiate(muzzleFlash, muzzlePosition.position, Quaternion.identity);
     }
 
 }

@@ -78,7 +78,7 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		public Vector3 position;
-		public Quaternion rotation = Quaternion.Euler (0, 0, 0);
+		public Quaternion rotation = Quaternion.identity;
 		public Transform parent;
 
 		public void LookAt (Transform target) { rotation = Quaternion.LookRotation (target.position - position); }
@@ -139,13 +139,13 @@ namespace UnityEngine {
 		public override string ToString () => $"({x:0.##}, {y:0.##}, {z:0.##})";
 	}
 
-	// Unity's order: z, then x, then y; y is the heading, x the pitch.
+	// y is the heading, x the pitch.
 	public struct Quaternion {
 		System.Numerics.Quaternion q;
 
 		Quaternion (System.Numerics.Quaternion q) { this.q = q; }
 
-		public static Quaternion Euler (float x, float y, float z) => new (System.Numerics.Quaternion.CreateFromYawPitchRoll (y * MathF.PI / 180, x * MathF.PI / 180, z * MathF.PI / 180));
+		public static Quaternion identity => new (System.Numerics.Quaternion.Identity);
 
 		public static Quaternion LookRotation (Vector3 forward) => new (System.Numerics.Quaternion.CreateFromYawPitchRoll (MathF.Atan2 (forward.x, forward.z), -MathF.Atan2 (forward.y, MathF.Sqrt (forward.x * forward.x + forward.z * forward.z)), 0));
 
